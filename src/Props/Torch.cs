@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace survivAnt.Props
+{
+    /// <summary>
+    /// Marker component with no behaviour.
+    /// </summary>
+    public class Torch : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// State behaviour with no overrides.
+/// </summary>
+public class UIButtonNormalAnimation : StateMachineBehaviour {
+}
