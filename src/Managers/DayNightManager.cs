@@ -104,9 +104,6 @@ namespace survivAnt.Managers
             UpdateSun();
         }
 
-        /// <summary>
-        /// From 0.6 up to 0.75 no branch matches, so the phase, light and music stay as last set.
-        /// </summary>
         private void UpdateSun()
         {
             // Day Lightning
@@ -119,9 +116,9 @@ namespace survivAnt.Managers
                 Sun.color = DayColor;
             }
             // Night Lightning Transition
-            else if (currentTimeOfDay >= 0.75f && currentTimeOfDay < 0.875f)
+            else if (currentTimeOfDay >= 0.6f && currentTimeOfDay < 0.875f)
             {
-                // Always true inside this branch, since it only runs from 0.75.
+                // The night music starts at 0.65, after the ants have started home at 0.6.
                 if (currentTimeOfDay >= 0.65f) bgmManager.TransitionToNightMusic();
 
                 if (DayNumber == 1)

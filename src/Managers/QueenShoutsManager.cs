@@ -169,8 +169,8 @@ namespace survivAnt.Managers
                 Enemy[] enemies = nightSpawnManager.GetAllNightSpawnedEnemies();
                 foreach (Enemy enemy in enemies)
                 {
-                    enemy.Defense /= 2;
-                    enemy.AttackCooldown *= 2;
+                    enemy.Fightable.Defense /= 2;
+                    enemy.Fightable.AttackCooldown *= 2;
                 }
 
                 gasOfHerMajestyTimestamp = Time.time;
@@ -195,9 +195,9 @@ namespace survivAnt.Managers
                 {
                     // Integer stats divided by 4 then multiplied by 4 lose the remainder; for
                     // example, 7 becomes 1, then 4.
-                    enemy.Defense /= 4;
-                    enemy.Attack /= 4;
-                    enemy.AttackCooldown *= 4;
+                    enemy.Fightable.Defense /= 4;
+                    enemy.Fightable.Attack /= 4;
+                    enemy.Fightable.AttackCooldown *= 4;
                 }
 
                 // Bloody Hell also halves the ants, a cost paid for weakening enemies more.
@@ -280,8 +280,8 @@ namespace survivAnt.Managers
             Enemy[] enemies = nightSpawnManager.GetAllNightSpawnedEnemies();
             foreach (Enemy enemy in enemies)
             {
-                enemy.Defense *= 2;
-                enemy.AttackCooldown /= 2;
+                enemy.Fightable.Defense *= 2;
+                enemy.Fightable.AttackCooldown /= 2;
             }
 
             uiManager.UpdateShoutsMenu();
@@ -294,9 +294,9 @@ namespace survivAnt.Managers
             Enemy[] enemies = nightSpawnManager.GetAllNightSpawnedEnemies();
             foreach (Enemy enemy in enemies)
             {
-                enemy.Defense *= 4;
-                enemy.Attack *= 4;
-                enemy.AttackCooldown /= 4;
+                enemy.Fightable.Defense *= 4;
+                enemy.Fightable.Attack *= 4;
+                enemy.Fightable.AttackCooldown /= 4;
             }
 
             antManager.FighterProperties.Attack *= 2;

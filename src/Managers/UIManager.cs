@@ -5,7 +5,6 @@ namespace survivAnt.Managers
     using UnityEngine;
     using UnityEngine.UI;
 
-    using survivAnt.Ants;
 
     /// <summary>
     /// Reads the resource, ant, upgrade, shout and day-night managers from the same GameObject.

@@ -46,7 +46,7 @@ namespace survivAnt.Units
 
         private void Update()
         {
-            if (DayNightManager.Phase == DayNightPhase.Night)
+            if (DayNightManager.Phase == Managers.DayNightPhase.Night)
             {
                 HPSlider.gameObject.SetActive(true);
             }

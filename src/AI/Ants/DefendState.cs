@@ -35,7 +35,7 @@ namespace survivAnt.AI.Ants
       }
 
       // return to discovery action when day 
-      if(DayNightManager.Phase == DayNightManager.DayPhases.Day) 
+      if(DayNightManager.Phase == Managers.DayNightPhase.Day) 
       {
         // Popping returns the ant to whatever state had sent it home before nightfall.
         ant.AI.RemoveCurrentState();

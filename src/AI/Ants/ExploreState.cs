@@ -33,7 +33,7 @@ namespace survivAnt.AI.Ants
 		public void UpdateState() 
     {
       // return back to hill to defend
-      if(DayNightManager.Phase != DayNightManager.DayPhases.Day) 
+      if(DayNightManager.Phase != Managers.DayNightPhase.Day) 
       { 
         // Pushed rather than swapped, so exploring resumes once the night states are popped.
         ant.AI.AddState(new ReturnToHillState(ant));

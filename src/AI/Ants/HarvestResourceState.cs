@@ -51,7 +51,7 @@ namespace survivAnt.AI.Ants
     public void UpdateState ()
     {
       // return back to hill
-      if(DayNightManager.Phase != DayNightManager.DayPhases.Day) 
+      if(DayNightManager.Phase != Managers.DayNightPhase.Day) 
       {
         // Pushed on top, so harvesting resumes at day and EnterState picks the leg again.
         ant.AI.AddState(new ReturnToHillState(ant));
