@@ -135,12 +135,14 @@ namespace survivAnt.Player
                 $"{e.name.Replace("(Clone)", "")} health {e.Fightable.Health:0.#} attack {e.Fightable.Attack} defense {e.Fightable.Defense} cooldown {e.Fightable.AttackCooldown:0.##}"));
 
             var resources = UnityEngine.Object.FindObjectsOfType<survivAnt.Behaviours.Harvestable>().Where(h => h.enabled);
-            lines["resources"] = string.Join(", ", resources.Select(h => $"{h.name.Replace("(Clone)", "")} {h.ResourcesRemaining}"));
+            lines["resources"] = string.Join(", ", resources.Select(h => $"{h.name.Replace("(Clone)", "")} {h.ResourcesRemaining}" +
+                (h.Stage1 != null ? $" (stage {(h.Stage1.activeSelf ? 1 : h.Stage2.activeSelf ? 2 : 3)})" : "")));
 
             var pheromones = dayNight.GetComponent<PheromoneManager>();
-            var placed = UnityEngine.Object.FindObjectsOfType<Pheromone>().Count(p => p.EnableFade);
+            var placed = UnityEngine.Object.FindObjectsOfType<Pheromone>().Where(p => p.EnableFade && p.GetComponent<Projector>() != null)
+                .Select(p => $"{p.GetComponent<Projector>().material.color.a:0.00}").ToArray();
             var preview = UnityEngine.Object.FindObjectsOfType<Pheromone>().FirstOrDefault(p => !p.EnableFade);
-            lines["markers"] = $"{placed} placed" + (pheromones.PlacingPheromone && preview
+            lines["markers"] = $"{placed.Length} placed" + (placed.Length > 0 ? $" (alpha {string.Join(" ", placed)})" : "") + (pheromones.PlacingPheromone && preview
                 ? $", placing at ({preview.transform.position.x:0.#}, {preview.transform.position.z:0.#})" : "");
 
             var camera = Camera.main;

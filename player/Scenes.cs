@@ -52,7 +52,7 @@ namespace survivAnt.Player
             {
                 Create("WayPoint", wayPoints, point).AddComponent<WayPoint>();
             }
-            var fox = Create("Fox", null, new Vector3(0, 0, -10), typeof(NavMeshAgent));
+            var fox = Create("Fox", null, typeof(NavMeshAgent));
             fox.AddComponent<FoxBehavior>().WayPointsParent = wayPoints.transform;
         }
 
@@ -162,6 +162,8 @@ namespace survivAnt.Player
             pheromones.PheromonePrice = 2;
             pheromones.RaycastLayers = 1 << TerrainLayer;
 
+            shouts.AlkaloidTeethDuration = shouts.QueensSteroidsDuration = shouts.GasOfHerMajestyDuration = shouts.BloodyHellDuration = 3;
+            shouts.AlkaloidTeethCoolDown = shouts.QueensSteroidsCoolDown = shouts.GasOfHerMajestyCoolDown = shouts.BloodyHellCoolDown = 5;
             shouts.AlkaloidTeethParticleEffect = Create("AlkaloidTeethEffect", prefabs);
             shouts.QueensStereoidsParticleEffect = Create("QueensSteroidsEffect", prefabs);
             shouts.GasOfHerMajestyParticleEffect = Create("GasOfHerMajestyEffect", prefabs);
