@@ -145,7 +145,7 @@ namespace survivAnt.Player
             {
                 new EnemySpawnProperty { Prefab = EnemyPrefab("Beetle", 20, 3, 2, 1.5f, 4, 6, true, prefabs).gameObject, MinGroupSize = 1, MaxGroupSize = 3 },
             };
-            var spider = EnemyPrefab("Spider", 30, 5, 3, 1, 4, 4, false, prefabs);
+            var spider = EnemyPrefab("Spider", 30, 8, 4, 1, 4, 4, false, prefabs);
             nightSpawner.FirstNightGroup = new List<Enemy> { spider };
             nightSpawner.SecondNightGroup = new List<Enemy> { spider, spider };
             nightSpawner.ThirdNightGroup = new List<Enemy> { spider, spider, spider };

@@ -100,7 +100,8 @@ namespace UnityEngine
                 }
             }
 
-            Physics.Step();
+            // Physics steps on game time, so triggers stop while timeScale is 0.
+            if (Time.deltaTime > 0) Physics.Step();
             HandleInput(button);
 
             foreach (Component component in components.ToArray())
