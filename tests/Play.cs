@@ -17,7 +17,6 @@ namespace survivAnt.Tests
         public static void Load(int scene)
         {
             Time.timeScale = 1;
-            Engine.Errors.Clear();
             Engine.LoadScene(scene);
             Frame();
         }

@@ -7,7 +7,7 @@ namespace UnityEngine.AI
         public float speed = 3.5f;
 
         public Vector3 destination { get; private set; }
-        public bool hasPath { get; private set; }
+        private bool hasPath;
 
         /// <summary>The distance left while it has a path, 0 without one.</summary>
         public float remainingDistance => hasPath ? Vector3.Distance(transform.position, destination) : 0f;

@@ -12,7 +12,6 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float realtimeSinceStartup { get; internal set; }
         public static float timeScale { get; set; } = 1f;
     }
 
@@ -156,8 +155,6 @@ namespace UnityEngine
         private string state = "Normal";
 
         public void SetBool(string name, bool value) => parameters[name] = value;
-
-        public bool GetBool(string name) => parameters.TryGetValue(name, out bool value) && value;
 
         /// <summary>The controller's layout: a behaviour on a named state.</summary>
         public void AddBehaviour(string stateName, StateMachineBehaviour behaviour)

@@ -35,9 +35,6 @@ namespace UnityEngine
         /// <summary>Set by Application.Quit.</summary>
         public static bool QuitRequested { get; internal set; }
 
-        /// <summary>Exceptions thrown by scripts; like Unity, the frame goes on after logging them.</summary>
-        public static readonly List<Exception> Errors = new List<Exception>();
-
         public static void RegisterScene(int index, Action build) => sceneBuilders[index] = build;
 
         /// <summary>Loads a scene at once: the current objects go, the builder runs, then Awake.</summary>
@@ -81,7 +78,6 @@ namespace UnityEngine
         {
             frame++;
             Time.unscaledDeltaTime = seconds;
-            Time.realtimeSinceStartup += seconds;
             Time.deltaTime = seconds * Time.timeScale;
             Time.time += Time.deltaTime;
             Input.keysDown = new HashSet<KeyCode>(nextKeys);
@@ -272,9 +268,8 @@ namespace UnityEngine
             }
             catch (Exception e)
             {
-                Exception error = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e;
-                Errors.Add(error);
-                Console.Error.WriteLine(error);
+                // Like Unity, the error is logged and the frame goes on.
+                Console.Error.WriteLine(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e);
             }
         }
     }

@@ -118,10 +118,6 @@ namespace UnityEngine
 
         public Transform transform { get; private set; }
 
-        public GameObject(string name) : this(name, new Type[0], true)
-        {
-        }
-
         public GameObject(string name, params Type[] components) : this(name, components, true)
         {
         }
@@ -134,8 +130,6 @@ namespace UnityEngine
             if (!addComponents) return;
             foreach (Type type in components.Where(t => t != typeof(RectTransform))) AddComponent(type);
         }
-
-        public GameObject gameObject => this;
 
         public bool activeSelf
         {
@@ -218,9 +212,9 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
 
-        public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
+        public override string name => gameObject.name;
 
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+        public string tag => gameObject.tag;
 
         public bool CompareTag(string tag) => gameObject.CompareTag(tag);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
@@ -243,7 +237,7 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) => routine.done = true;
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
         private Transform parentTransform;
@@ -251,17 +245,11 @@ namespace UnityEngine
         public Vector3 localPosition;
         public Quaternion localRotation = Quaternion.identity;
 
-        public Transform parent
-        {
-            get { return parentTransform; }
-            set { SetParent(value); }
-        }
+        public Transform parent => parentTransform;
 
         public int childCount => children.Count;
 
         public Transform GetChild(int index) => children[index];
-
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         public void SetParent(Transform parent, bool worldPositionStays = true)
         {
