@@ -139,8 +139,8 @@ namespace survivAnt.Player
                 (h.Stage1 != null ? $" (stage {(h.Stage1.activeSelf ? 1 : h.Stage2.activeSelf ? 2 : 3)})" : "")));
 
             var pheromones = dayNight.GetComponent<PheromoneManager>();
-            var placed = UnityEngine.Object.FindObjectsOfType<Pheromone>().Where(p => p.EnableFade && p.GetComponent<Projector>() != null)
-                .Select(p => $"{p.GetComponent<Projector>().material.color.a:0.00}").ToArray();
+            var placed = UnityEngine.Object.FindObjectsOfType<Pheromone>().Where(p => p.EnableFade)
+                .Select(p => p.GetComponent<Projector>() != null ? $"{p.GetComponent<Projector>().material.color.a:0.00}" : "1.00").ToArray();
             var preview = UnityEngine.Object.FindObjectsOfType<Pheromone>().FirstOrDefault(p => !p.EnableFade);
             lines["markers"] = $"{placed.Length} placed" + (placed.Length > 0 ? $" (alpha {string.Join(" ", placed)})" : "") + (pheromones.PlacingPheromone && preview
                 ? $", placing at ({preview.transform.position.x:0.#}, {preview.transform.position.z:0.#})" : "");
