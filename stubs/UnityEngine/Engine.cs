@@ -110,7 +110,7 @@ namespace UnityEngine
 
             foreach (Coroutine routine in coroutines.ToArray())
             {
-                if (!routine.done && !routine.owner.gameObject.activeInHierarchy) routine.done = true;
+                if (!routine.done && (routine.owner.destroyed || !routine.owner.gameObject.activeInHierarchy)) routine.done = true;
                 if (!routine.done && frame >= routine.readyFrame && Time.time >= routine.readyTime) Resume(routine);
             }
             coroutines.RemoveAll(c => c.done);
@@ -204,7 +204,7 @@ namespace UnityEngine
             coroutine.readyTime = coroutine.routine.Current is WaitForSeconds wait ? Time.time + wait.seconds : float.MinValue;
         }
 
-        internal static void StopCoroutines(GameObject obj)
+        internal static void StopInactiveCoroutines()
         {
             foreach (Coroutine coroutine in coroutines)
             {
@@ -230,12 +230,10 @@ namespace UnityEngine
                 gameObject.transform.parent?.children.Remove(gameObject.transform);
                 foreach (Component component in gameObject.components) component.destroyed = true;
                 objects.Remove(gameObject);
-                foreach (Coroutine coroutine in coroutines.Where(c => c.owner.gameObject == gameObject)) coroutine.done = true;
             }
             else if (obj is Component component)
             {
                 component.gameObject.components.Remove(component);
-                foreach (Coroutine coroutine in coroutines.Where(c => c.owner == component)) coroutine.done = true;
             }
             obj.destroyed = true;
         }

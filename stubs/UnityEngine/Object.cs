@@ -146,7 +146,7 @@ namespace UnityEngine
             bool wasActive = activeInHierarchy;
             activeSelfValue = value;
             if (!wasActive && activeInHierarchy) Engine.AwakeTree(this);
-            if (wasActive && !activeInHierarchy) Engine.StopCoroutines(this);
+            if (wasActive && !activeInHierarchy) Engine.StopInactiveCoroutines();
         }
 
         public bool CompareTag(string tag) => this.tag == tag;
