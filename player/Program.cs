@@ -129,19 +129,20 @@ namespace survivAnt.Player
             var enemies = UnityEngine.Object.FindObjectsOfType<Enemy>();
             var alive = enemies.Where(e => e.Fightable.enabled).ToArray();
             lines["enemies"] = $"{alive.Length} alive ({alive.Count(e => !e.IsStatic)} of the night), {enemies.Length - alive.Length} dead" +
-                               Count(alive.Select(e => e.AI.CurrentState.GetType().Name + " " + e.name.Replace("(Clone)", "")));
+                               Count(alive.Select(e => e.AI.CurrentState.GetType().Name + " " + Plain(e.name)));
 
             lines["night enemies"] = string.Join(", ", alive.Where(e => !e.IsStatic).Select(e =>
-                $"{e.name.Replace("(Clone)", "")} health {e.Fightable.Health:0.#} attack {e.Fightable.Attack} defense {e.Fightable.Defense} cooldown {e.Fightable.AttackCooldown:0.##}"));
+                $"{Plain(e.name)} health {e.Fightable.Health:0.#} attack {e.Fightable.Attack} defense {e.Fightable.Defense} cooldown {e.Fightable.AttackCooldown:0.##}"));
 
             var resources = UnityEngine.Object.FindObjectsOfType<survivAnt.Behaviours.Harvestable>().Where(h => h.enabled);
-            lines["resources"] = string.Join(", ", resources.Select(h => $"{h.name.Replace("(Clone)", "")} {h.ResourcesRemaining}" +
+            lines["resources"] = string.Join(", ", resources.Select(h => $"{Plain(h.name)} {h.ResourcesRemaining}" +
                 (h.Stage1 != null ? $" (stage {(h.Stage1.activeSelf ? 1 : h.Stage2.activeSelf ? 2 : 3)})" : "")));
 
             var pheromones = dayNight.GetComponent<PheromoneManager>();
-            var placed = UnityEngine.Object.FindObjectsOfType<Pheromone>().Where(p => p.EnableFade)
+            var markers = UnityEngine.Object.FindObjectsOfType<Pheromone>();
+            var placed = markers.Where(p => p.EnableFade)
                 .Select(p => p.GetComponent<Projector>() != null ? $"{p.GetComponent<Projector>().material.color.a:0.00}" : "1.00").ToArray();
-            var preview = UnityEngine.Object.FindObjectsOfType<Pheromone>().FirstOrDefault(p => !p.EnableFade);
+            var preview = markers.FirstOrDefault(p => !p.EnableFade);
             lines["markers"] = $"{placed.Length} placed" + (placed.Length > 0 ? $" (alpha {string.Join(" ", placed)})" : "") + (pheromones.PlacingPheromone && preview
                 ? $", placing at ({preview.transform.position.x:0.#}, {preview.transform.position.z:0.#})" : "");
 
@@ -164,6 +165,9 @@ namespace survivAnt.Player
             if (element.GetComponent<Image>() is Image image) parts.Add($"color {image.color.r:0.00} {image.color.g:0.00} {image.color.b:0.00} alpha {image.color.a:0.00}");
             return parts.Count > 0 ? string.Join(", ", parts) : "shown";
         }
+
+        // A copy's name without Instantiate's "(Clone)".
+        private static string Plain(string name) => name.Replace("(Clone)", "");
 
         private static string Count(IEnumerable<string> names) =>
             string.Concat(names.GroupBy(n => n.Replace("State", "")).OrderBy(g => g.Key).Select(g => $", {g.Count()} {g.Key}"));

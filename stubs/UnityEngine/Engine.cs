@@ -89,7 +89,7 @@ namespace UnityEngine
 
             foreach (Component component in components.ToArray())
             {
-                if (component.awoken && !component.started && !component.destroyed && IsEnabled(component) && component.gameObject.activeInHierarchy)
+                if (component.awoken && !component.started && Runs(component))
                 {
                     component.started = true;
                     Send(component, "Start");
@@ -102,15 +102,15 @@ namespace UnityEngine
 
             foreach (Component component in components.ToArray())
             {
-                if (component.started && !component.destroyed && IsEnabled(component) && component.gameObject.activeInHierarchy)
+                if (component.started && Runs(component))
                 {
                     Send(component, "Update");
                 }
             }
 
+            StopInactiveCoroutines();
             foreach (Coroutine routine in coroutines.ToArray())
             {
-                if (!routine.done && (routine.owner.destroyed || !routine.owner.gameObject.activeInHierarchy)) routine.done = true;
                 if (!routine.done && frame >= routine.readyFrame && Time.time >= routine.readyTime) Resume(routine);
             }
             coroutines.RemoveAll(c => c.done);
@@ -208,7 +208,7 @@ namespace UnityEngine
         {
             foreach (Coroutine coroutine in coroutines)
             {
-                if (!coroutine.owner.gameObject.activeInHierarchy) coroutine.done = true;
+                if (coroutine.owner.destroyed || !coroutine.owner.gameObject.activeInHierarchy) coroutine.done = true;
             }
         }
 
@@ -240,7 +240,9 @@ namespace UnityEngine
 
         internal static GameObject GameObjectOf(Object obj) => obj as GameObject ?? ((Component)obj).gameObject;
 
-        private static bool IsEnabled(Component component) => !(component is Behaviour behaviour) || behaviour.enabled;
+        // Enabled, on an active object and not destroyed: such a component gets Start and Update.
+        private static bool Runs(Component component) =>
+            !component.destroyed && (!(component is Behaviour behaviour) || behaviour.enabled) && component.gameObject.activeInHierarchy;
 
         /// <summary>Calls a message method found by name, private ones and those of base classes too.</summary>
         internal static void Send(Component component, string message, object argument = null)

@@ -69,10 +69,7 @@ namespace UnityEngine
             foreach (Component component in original.components.Where(c => !(c is Transform)))
             {
                 var clone = copy.Attach((Component)Activator.CreateInstance(component.GetType(), true));
-                for (Type type = component.GetType(); type != typeof(Component); type = type.BaseType)
-                {
-                    foreach (FieldInfo field in Fields(type)) field.SetValue(clone, field.GetValue(component));
-                }
+                foreach (FieldInfo field in Fields(component.GetType())) field.SetValue(clone, field.GetValue(component));
                 map[component] = clone;
             }
             foreach (Transform child in original.transform.children.ToList()) Copy(child.gameObject, copy.transform, map);
@@ -81,27 +78,27 @@ namespace UnityEngine
 
         private static void Remap(Component component, Dictionary<Object, Object> map)
         {
-            for (Type type = component.GetType(); type != typeof(Component); type = type.BaseType)
+            foreach (FieldInfo field in Fields(component.GetType()))
             {
-                foreach (FieldInfo field in Fields(type))
+                object value = field.GetValue(component);
+                if (value is Object obj && map.TryGetValue(obj, out Object copy)) field.SetValue(component, copy);
+                else if (value is Object[] array && field.FieldType.IsArray)
                 {
-                    object value = field.GetValue(component);
-                    if (value is Object obj && map.TryGetValue(obj, out Object copy)) field.SetValue(component, copy);
-                    else if (value is Object[] array && field.FieldType.IsArray)
+                    var remapped = (Object[])array.Clone();
+                    for (int i = 0; i < array.Length; i++)
                     {
-                        var remapped = (Object[])array.Clone();
-                        for (int i = 0; i < array.Length; i++)
-                        {
-                            if (array[i] != null && map.TryGetValue(array[i], out Object item)) remapped[i] = item;
-                        }
-                        field.SetValue(component, remapped);
+                        if (array[i] != null && map.TryGetValue(array[i], out Object item)) remapped[i] = item;
                     }
+                    field.SetValue(component, remapped);
                 }
             }
         }
 
+        // The instance fields a component type declares below Component, its own and its base classes'.
         private static IEnumerable<FieldInfo> Fields(Type type) =>
-            type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            type == typeof(Component)
+                ? Enumerable.Empty<FieldInfo>()
+                : type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Concat(Fields(type.BaseType));
     }
 
     public class ScriptableObject : Object
