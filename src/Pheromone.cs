@@ -73,5 +73,12 @@ namespace survivAnt {
 				projector.material.color = Color.Lerp(startColor, endColor, Mathf.Clamp((Time.time - timeCreated) / 5f, 0f, 1f));
 			}
 		}
+
+		/// <summary>
+		/// The Material copy made in Start is not freed with the pheromone, so it is destroyed here.
+		/// </summary>
+		private void OnDestroy() {
+			if (projector != null) Destroy(projector.material);
+		}
 	}
 }

@@ -50,8 +50,13 @@ namespace survivAnt.Tests
             Assert.False(Shown("TutorialBox"));
             Assert.Equal(1, Time.timeScale);
 
-            Assert.True(WaitUntil(() => Shown("TutorialBox"), 40));
+            var dayNight = Find<DayNightManager>();
+            Assert.True(WaitUntil(() => dayNight.currentTimeOfDay >= 0.6f - 0.25f / dayNight.secondsInFullDay, 40));
+            Key(KeyCode.U);
+            Assert.True(WaitUntil(() => Shown("TutorialBox"), 1));
             Assert.Equal(tutorial.FirstNightMessages[0], Text("TutorialText"));
+            Wait(0.5f);
+            Assert.False(Shown("UpgradesPanel"));
             Assert.Equal(0, Time.timeScale);
             Press("Next");
             Press("Next");
@@ -115,6 +120,19 @@ namespace survivAnt.Tests
                 return int.Parse(Text("Resources")) > 11;
             }, 30));
             Assert.True(harvesting);
+
+            var prefab = Find<ResourceSpawner>().Resources[0].Prefab;
+            var gone = Object.Instantiate(prefab, new Vector3(100, 0, 100), Quaternion.identity);
+            var queued = Object.Instantiate(prefab, new Vector3(-100, 0, 100), Quaternion.identity);
+            var ant = Find<AntManager>().GetAllAnts()[0];
+            ant.CurrentHarvest = 0;
+            var state = new HarvestResourceState(ant, gone);
+            ant.AI.AddState(state);
+            state.OnTriggerStay(queued.GetComponent<Collider>());
+            Object.Destroy(gone.gameObject);
+            Frame();
+            Frame();
+            Assert.Equal(queued.transform.position, ant.NavMeshAgent.destination);
         }
 
         [Fact]
@@ -163,6 +181,7 @@ namespace survivAnt.Tests
             StartGame();
             Enemy corpse = null;
             Assert.True(WaitUntil(() => (corpse = FindAll<Enemy>().FirstOrDefault(e => !e.Fightable.enabled)) != null, 60));
+            Assert.Equal(corpse.GetComponent<Harvestable>().ResourcesRemaining.ToString(), corpse.GetComponent<Harvestable>().RemainingText.text);
             Assert.Equal("Resource", corpse.tag);
             Assert.True(corpse.GetComponent<Harvestable>().enabled);
             Assert.False(corpse.HPSlider.gameObject.activeSelf);
@@ -344,6 +363,7 @@ namespace survivAnt.Tests
             Assert.NotEqual(camera, Camera.main.transform.position);
             Assert.Contains(FindAll<Transform>(), t => t.name == "AlkaloidTeethEffect(Clone)");
             Wait(shouts.AlkaloidTeethDuration);
+            Assert.True(Vector3.Distance(camera, Camera.main.transform.position) < 0.001f);
             Assert.Equal(attacks, ants.Select(a => a.Attack));
             Assert.True(WaitUntil(() => Get<Button>("AlkaloidTeeth").interactable, shouts.AlkaloidTeethCoolDown - shouts.AlkaloidTeethDuration));
         }

@@ -25,7 +25,7 @@ namespace survivAnt.MainMenu
     {
       // Within one unit, the fox moves to the next waypoint, wrapping from the last back to the
       // first.
-      if(nma.remainingDistance < 1.0f) {
+      if(!nma.pathPending && nma.remainingDistance < 1.0f) {
         currentWaypoint = (currentWaypoint + 1) % wayPoints.Length;
         nma.SetDestination(wayPoints[currentWaypoint].Position);
       }

@@ -41,9 +41,9 @@ namespace survivAnt.Managers
             // Throws if EnemySpawnProperties is empty.
             EnemySpawnProperty enemy = EnemySpawnProperties[Random.Range(0, EnemySpawnProperties.Count)];
 
-            // The int Random.Range excludes its maximum and is re-evaluated every iteration, so
-            // the group size is not fixed for the loop.
-            for (int i = 0; i < Random.Range(enemy.MinGroupSize, enemy.MaxGroupSize); i++)
+            // The int Random.Range excludes its maximum, so 1 is added to reach MaxGroupSize.
+            int groupSize = Random.Range(enemy.MinGroupSize, enemy.MaxGroupSize + 1);
+            for (int i = 0; i < groupSize; i++)
             {
                 GameObject go = Instantiate(enemy.Prefab, point.transform.position + GetRandomVectorInSquare(1),
                     Quaternion.identity, EnemyPopulation);

@@ -30,7 +30,8 @@ namespace survivAnt.Managers
         public GameObject BloodyHellParticleEffect;
 
         /// <summary>
-        /// Each shake frame moves the camera up to 0.7 units and never moves it back.
+        /// Each shake frame moves the camera up to 0.7 units from where it was before the shake, and
+        /// the last offset is taken back once the shake ends.
         /// </summary>
         private float shakeAmount = 0.7f;
         
@@ -46,6 +47,7 @@ namespace survivAnt.Managers
         private UpgradeManager upgradeManager;
 
         private float shake;
+        private Vector3 shakeOffset;
         private float decreaseFactor = 1.0f;
 
         private void Awake()
@@ -94,13 +96,17 @@ namespace survivAnt.Managers
 
             if (shake > 0)
             {
-                Camera.transform.localPosition += Random.insideUnitSphere * shakeAmount;
+                Camera.transform.localPosition -= shakeOffset;
+                shakeOffset = Random.insideUnitSphere * shakeAmount;
+                Camera.transform.localPosition += shakeOffset;
                 // With shake 1 and decreaseFactor 1, shaking lasts about one second.
                 shake -= Time.deltaTime * decreaseFactor;
             }
             else
             {
                 shake = 0;
+                Camera.transform.localPosition -= shakeOffset;
+                shakeOffset = Vector3.zero;
             }
         }
 

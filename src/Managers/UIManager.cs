@@ -268,18 +268,21 @@ namespace survivAnt.Managers
             if (this.activePanel != null)
             {
                 // The field is cleared before the fade and the panel is captured in a local. A
-                // ShowPanel call during the fade therefore keeps its own panel, and the callback
-                // only disables the old one.
+                // ShowPanel call during the fade therefore keeps its own panel, even this one, and
+                // the pause stays while that panel or the tutorial is up.
                 var panelToDisable = this.activePanel;
                 this.activePanel = null;
                 // Estimated time lets the tween run while timeScale is 0, which holds whenever a
                 // panel is fully open.
                 LeanTween.alpha(panelToDisable, 0f, 0.3f).setUseEstimatedTime(true).setOnComplete(() =>
                 {
-                    panelToDisable.gameObject.SetActive(false);
+                    if (panelToDisable != this.activePanel) panelToDisable.gameObject.SetActive(false);
 
-                    Time.timeScale = 1;
-                    this.IsGamePaused = false;
+                    if (this.activePanel == null && !this.TutorialBox.activeSelf)
+                    {
+                        Time.timeScale = 1;
+                        this.IsGamePaused = false;
+                    }
                     Tooltip.SetActive(false);
                 });
             }

@@ -78,7 +78,7 @@ namespace survivAnt.Units
             {
 
                 this.harvestable.enabled = true;
-                this.harvestable.RemainingText.text = this.harvestable.RemainingText.ToString();
+                this.harvestable.RemainingText.text = this.harvestable.ResourcesRemaining.ToString();
 
                 // Disabling the Fightable removes this enemy from the night-enemy counts used for
                 // the win check and the hill slider.

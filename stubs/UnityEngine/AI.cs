@@ -10,6 +10,9 @@ namespace UnityEngine.AI
         private bool hasPath;
 
         /// <summary>The distance left while it has a path, 0 without one.</summary>
+        /// <summary>Paths are straight lines, ready as soon as they are set.</summary>
+        public bool pathPending => false;
+
         public float remainingDistance => hasPath ? Vector3.Distance(transform.position, destination) : 0f;
 
         public bool SetDestination(Vector3 target)

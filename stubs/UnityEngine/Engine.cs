@@ -228,6 +228,7 @@ namespace UnityEngine
             {
                 foreach (Transform child in gameObject.transform.children.ToArray()) DestroyNow(child.gameObject);
                 gameObject.transform.parent?.children.Remove(gameObject.transform);
+                foreach (Component component in gameObject.components.Where(c => c.awoken)) Send(component, "OnDestroy");
                 foreach (Component component in gameObject.components) component.destroyed = true;
                 objects.Remove(gameObject);
             }

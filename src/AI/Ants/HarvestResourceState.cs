@@ -60,7 +60,7 @@ namespace survivAnt.AI.Ants
       // harvest
       else if(CurrentState == HarvestingStates.GoingToResource) {
         // A depleted node is destroyed and then reads as null; the next queued node takes its
-        // place.
+        // place and the ant heads there.
         if(currentResource == null) 
         {
           if(resources.Count == 0) {
@@ -68,6 +68,8 @@ namespace survivAnt.AI.Ants
             return;
           } else {
             currentResource = resources.Dequeue();
+            GoToResource();
+            return;
           }
         }
 
@@ -95,6 +97,7 @@ namespace survivAnt.AI.Ants
           ant.AI.RemoveCurrentState();
         } else {
           currentResource = resources.Dequeue();
+          GoToResource();
         }
       } else {
         ant.NavMeshAgent.SetDestination(currentResource.transform.position);
