@@ -181,11 +181,11 @@ namespace survivAnt.Tests
             StartGame();
             Enemy corpse = null;
             Assert.True(WaitUntil(() => (corpse = FindAll<Enemy>().FirstOrDefault(e => !e.Fightable.enabled)) != null, 60));
-            Assert.Equal(corpse.GetComponent<Harvestable>().ResourcesRemaining.ToString(), corpse.GetComponent<Harvestable>().RemainingText.text);
-            Assert.Equal("Resource", corpse.tag);
-            Assert.True(corpse.GetComponent<Harvestable>().enabled);
-            Assert.False(corpse.HPSlider.gameObject.activeSelf);
             var remains = corpse.GetComponent<Harvestable>();
+            Assert.Equal(remains.ResourcesRemaining.ToString(), remains.RemainingText.text);
+            Assert.Equal("Resource", corpse.tag);
+            Assert.True(remains.enabled);
+            Assert.False(corpse.HPSlider.gameObject.activeSelf);
             int amount = remains.ResourcesRemaining;
             Assert.True(WaitUntil(() => remains.ResourcesRemaining < amount, 90));
         }

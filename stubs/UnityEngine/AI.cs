@@ -9,10 +9,10 @@ namespace UnityEngine.AI
         public Vector3 destination { get; private set; }
         private bool hasPath;
 
-        /// <summary>The distance left while it has a path, 0 without one.</summary>
         /// <summary>Paths are straight lines, ready as soon as they are set.</summary>
         public bool pathPending => false;
 
+        /// <summary>The distance left while it has a path, 0 without one.</summary>
         public float remainingDistance => hasPath ? Vector3.Distance(transform.position, destination) : 0f;
 
         public bool SetDestination(Vector3 target)
