@@ -74,7 +74,7 @@ namespace survivAnt.Tests
             upgrades.ShoutAlkaloidTeethUpgrade();
             Assert.False(upgrades.IsShoutGasOfHerMajestyUpgradeAvailable());
             upgrades.ShoutQueenStereoidsUpgrade();
-            Assert.False(upgrades.IsShoutBloodyHellAvailable());
+            Assert.False(upgrades.IsShoutBloodyHellUpgradeAvailable());
             upgrades.ShoutGasOfHerMajestyUpgrade();
             upgrades.ShoutBloodyHellUpgrade();
             Assert.True(upgrades.ShoutBloodyHellPurchased);

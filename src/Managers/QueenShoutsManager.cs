@@ -156,7 +156,7 @@ namespace survivAnt.Managers
                 alkaloidTeethTimestamp = Time.time;
                 AlkaloidTeethUsed = true;
 
-                StartCoroutine(EndAlkaloidTeethEndAfterSeconds(AlkaloidTeethDuration));
+                StartCoroutine(EndAlkaloidTeethAfterSeconds(AlkaloidTeethDuration));
 
                 shake = 1;
 
@@ -264,7 +264,7 @@ namespace survivAnt.Managers
             uiManager.UpdateShoutsMenu();
         }
 
-        public IEnumerator EndAlkaloidTeethEndAfterSeconds(float seconds)
+        public IEnumerator EndAlkaloidTeethAfterSeconds(float seconds)
         {
             yield return new WaitForSeconds(seconds);
 

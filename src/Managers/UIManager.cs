@@ -201,7 +201,7 @@ namespace survivAnt.Managers
 
             this.SetButton(this.HarderBetterFasterStrongerButton, this.upgradeManager.IsHarderBetterFasterStrongerUpgradeAvailable(), this.upgradeManager.HarderBetterFasterStrongerUsed);
             this.SetButton(this.GodSaveTheQueenButton, this.upgradeManager.IsGodSaveTheQueenUpgradeAvailable(), this.upgradeManager.GodSaveTheQueenUsed);
-            this.SetButton(this.HusaksChildrenButton, this.upgradeManager.IsHusaksChildreUpgradeAvailable(), this.upgradeManager.HusaksChildrenUsed);
+            this.SetButton(this.HusaksChildrenButton, this.upgradeManager.IsHusaksChildrenUpgradeAvailable(), this.upgradeManager.HusaksChildrenUsed);
 
             this.SetButton(this.ShoutAlkaloidTeethButton, this.upgradeManager.IsShoutAlkaloidTeethUpgradeAvailable(), this.upgradeManager.ShoutAlkaloidTeethPurchased);
             this.ShoutLine1.color = this.upgradeManager.ShoutAlkaloidTeethPurchased ? new Color(1f, 1f, 1f, 0.5f) : this.disabledColor;
@@ -212,7 +212,7 @@ namespace survivAnt.Managers
             this.SetButton(this.ShoutGasOfHerMajestyButton, this.upgradeManager.IsShoutGasOfHerMajestyUpgradeAvailable(), this.upgradeManager.ShoutGasOfHerMajestyPurchased);
             this.ShoutLine3.color = this.upgradeManager.ShoutGasOfHerMajestyPurchased ? new Color(1f, 1f, 1f, 0.5f) : this.disabledColor;
             this.ShoutLine3.color = this.upgradeManager.ShoutBloodyHellPurchased ? this.usedColor : this.ShoutLine3.color;
-            this.SetButton(this.ShoutBloodyHellButton, this.upgradeManager.IsShoutBloodyHellAvailable(), this.upgradeManager.ShoutBloodyHellPurchased);
+            this.SetButton(this.ShoutBloodyHellButton, this.upgradeManager.IsShoutBloodyHellUpgradeAvailable(), this.upgradeManager.ShoutBloodyHellPurchased);
         }
 
         /// <summary>

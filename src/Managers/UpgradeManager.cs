@@ -131,7 +131,7 @@ namespace survivAnt.Managers
             return resourceManager.CanPayFor(PriceGodSaveTheQueen) && !GodSaveTheQueenUsed;
         }
 
-        public bool IsHusaksChildreUpgradeAvailable()
+        public bool IsHusaksChildrenUpgradeAvailable()
         {
             return resourceManager.CanPayFor(PriceHusaksChildren) && !HusaksChildrenUsed;
         }
@@ -160,7 +160,7 @@ namespace survivAnt.Managers
                     && ShoutQueenStereoidsPurchased;
         }
 
-        public bool IsShoutBloodyHellAvailable()
+        public bool IsShoutBloodyHellUpgradeAvailable()
         {
             return resourceManager.CanPayFor(PriceShoutBloodyHell)
                     && !ShoutBloodyHellPurchased
@@ -387,7 +387,7 @@ namespace survivAnt.Managers
 
         public void HusaksChildrenUpgrade()
         {
-            if (IsHusaksChildreUpgradeAvailable())
+            if (IsHusaksChildrenUpgradeAvailable())
             {
                 resourceManager.Pay(PriceHusaksChildren);
                 HusaksChildrenUsed = true;
@@ -436,7 +436,7 @@ namespace survivAnt.Managers
 
         public void ShoutBloodyHellUpgrade()
         {
-            if (IsShoutBloodyHellAvailable())
+            if (IsShoutBloodyHellUpgradeAvailable())
             {
                 resourceManager.Pay(PriceShoutBloodyHell);
                 ShoutBloodyHellPurchased = true;
