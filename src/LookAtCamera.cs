@@ -32,13 +32,13 @@ public class LookAtCamera : MonoBehaviour
 
             //if camera is close enough, rotate sprite to always look to viewer
             //signal is flipped, so turn it first by 180 deg
-            Vector3 targetPostition = camPos - transform.position;
-            targetPostition.y = 0;
-            targetPostition.z = 0;
+            Vector3 targetPosition = camPos - transform.position;
+            targetPosition.y = 0;
+            targetPosition.z = 0;
 
             // Zeroing y and z leaves only the x offset, so this looks at a point level with the
             // camera along x.
-            transform.LookAt(camPos - targetPostition);
+            transform.LookAt(camPos - targetPosition);
             // The sprite faces away after LookAt, so it is turned 180 degrees.
             transform.Rotate(0.0f, 180f, 0.0f);
         }

@@ -128,9 +128,9 @@ namespace survivAnt.Managers
 
                 Phase = DayNightPhase.ReturnHome;
                 // Maps 0.75 to 0.875 onto 0 to 1; for example, 0.8125 gives 0.5.
-                float deltaTime = (currentTimeOfDay - 0.75f) / 0.125f;
-                Sun.color = Color.Lerp(DayColor, NightColor, deltaTime);
-                Sun.intensity = Mathf.Lerp(DayIntensity, NightIntensity, deltaTime);
+                float blend = (currentTimeOfDay - 0.75f) / 0.125f;
+                Sun.color = Color.Lerp(DayColor, NightColor, blend);
+                Sun.intensity = Mathf.Lerp(DayIntensity, NightIntensity, blend);
             }
             // Night Lightning
             else if (currentTimeOfDay >= 0.875f && currentTimeOfDay < 1)
@@ -152,9 +152,9 @@ namespace survivAnt.Managers
                 else
                 {
                     // The last 3% of the cycle blends back to day light; 0.985 gives 0.5.
-                    float deltaTime = (currentTimeOfDay - 0.97f) / 0.03f;
-                    Sun.color = Color.Lerp(NightColor, DayColor, deltaTime);
-                    Sun.intensity = Mathf.Lerp(NightIntensity, DayIntensity, deltaTime);
+                    float blend = (currentTimeOfDay - 0.97f) / 0.03f;
+                    Sun.color = Color.Lerp(NightColor, DayColor, blend);
+                    Sun.intensity = Mathf.Lerp(NightIntensity, DayIntensity, blend);
                 }
             }
         }

@@ -39,24 +39,24 @@ namespace survivAnt.Managers
         private void SpawnOnPoint(SpawnPoint point)
         {
             // Throws if EnemySpawnProperties is empty.
-            EnemySpawnProperty enemy = EnemySpawnProperties[Random.Range(0, EnemySpawnProperties.Count)];
+            EnemySpawnProperty spawnProperty = EnemySpawnProperties[Random.Range(0, EnemySpawnProperties.Count)];
 
             // The int Random.Range excludes its maximum, so 1 is added to reach MaxGroupSize.
-            int groupSize = Random.Range(enemy.MinGroupSize, enemy.MaxGroupSize + 1);
+            int groupSize = Random.Range(spawnProperty.MinGroupSize, spawnProperty.MaxGroupSize + 1);
             for (int i = 0; i < groupSize; i++)
             {
-                GameObject go = Instantiate(enemy.Prefab, point.transform.position + GetRandomVectorInSquare(1),
+                GameObject go = Instantiate(spawnProperty.Prefab, point.transform.position + GetRandomVectorInSquare(1),
                     Quaternion.identity, EnemyPopulation);
 
-                Enemy _enemy = go.GetComponent<Enemy>();
-                _enemy.SpawnPoint = point.transform;
+                Enemy enemy = go.GetComponent<Enemy>();
+                enemy.SpawnPoint = point.transform;
             }
         }
 
-        private Vector3 GetRandomVectorInSquare(float number)
+        private Vector3 GetRandomVectorInSquare(float halfSize)
         {
             // Offset of up to 1 unit on x and z around the point, on the same height.
-            return new Vector3(Random.Range(-number, number), 0, Random.Range(-number, number));
+            return new Vector3(Random.Range(-halfSize, halfSize), 0, Random.Range(-halfSize, halfSize));
         }
     }
 }

@@ -72,9 +72,9 @@ namespace survivAnt.Managers
             // length.
             foreach (SpawnPoint enemySpawnPoint in enemyNightSpawnPoints)
             {
-                foreach (Enemy enemySpawnProperty in spawnList)
+                foreach (Enemy enemyPrefab in spawnList)
                 {
-                    SpawnUnit(enemySpawnProperty, enemySpawnPoint);
+                    SpawnUnit(enemyPrefab, enemySpawnPoint);
                 }
             }
         }

@@ -52,18 +52,18 @@ namespace survivAnt.Managers
         {
             var rndValue = Random.value;
             var chanceCounter = 0f;
-            foreach (var harvestable in this.Resources)
+            foreach (var resource in this.Resources)
             {
                 // Each entry owns the range from the sum of earlier chances up to that sum plus
                 // its own. With chances 0.5, 0.3 and 0.2, a roll of 0.65 picks the second. If the
                 // chances total under 1, a high roll spawns nothing and the point stays free.
-                if (rndValue >= chanceCounter && rndValue < chanceCounter + harvestable.ChanceToSpawn)
+                if (rndValue >= chanceCounter && rndValue < chanceCounter + resource.ChanceToSpawn)
                 {
-                    var spawnedHarvestable = Instantiate(harvestable.Prefab, point.transform.position, Quaternion.identity, this.ResourcesParent);
+                    var spawnedHarvestable = Instantiate(resource.Prefab, point.transform.position, Quaternion.identity, this.ResourcesParent);
                     point.SpawnedObject = spawnedHarvestable.gameObject;
                 }
 
-                chanceCounter += harvestable.ChanceToSpawn;
+                chanceCounter += resource.ChanceToSpawn;
             }
         }
     }
