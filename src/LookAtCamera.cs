@@ -48,7 +48,7 @@ public class LookAtCamera : MonoBehaviour
             {
                 // Only harvest icons stay visible when far away, and even they hide while a panel
                 // is open.
-                canvas.enabled = (canvas.CompareTag("HarvestIcon") && uiManager.CurrentPanel == null) ? true : false;
+                canvas.enabled = canvas.CompareTag("HarvestIcon") && uiManager.CurrentPanel == null;
 
             }
         }

@@ -43,7 +43,7 @@ namespace survivAnt.Behaviours
         if(Stage1 != null && Stage2 != null && Stage3 != null) {
           // With max 30, 19 left gives 0.63 and switches to stage 2; 9 left gives 0.3 and switches
           // to stage 3. A ratio of exactly 0.33 or 0.66 changes nothing.
-          float value = (float) ResourcesRemaining / resourcesMax;
+          float value = ResourcesRemaining / resourcesMax;
           if(value < 0.66 && value > 0.33) {
             Stage1.SetActive(false);
             Stage2.SetActive(true);

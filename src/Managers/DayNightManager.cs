@@ -185,7 +185,7 @@ namespace survivAnt.Managers
             {
                 // Only enabled Fightable components count as alive, so disabled ones are treated
                 // as dead.
-                if (NightEnemyPopulationParent.GetComponentsInChildren<Fightable>().Where(f => f.enabled == true)
+                if (NightEnemyPopulationParent.GetComponentsInChildren<Fightable>().Where(f => f.enabled)
                         .Count() == 0)
                 {
                     bgmManager.TransitionToDayMusic();

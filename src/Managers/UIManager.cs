@@ -226,10 +226,9 @@ namespace survivAnt.Managers
             {
                 button.GetComponent<Image>().color = new Color(1f, 1f, 1f, 0.5f);
             }
-            else if (!available && used)
+            else if (used)
             {
-                // Same values as usedColor.
-                button.GetComponent<Image>().color = new Color(0.57f, 0.95f, 0.78f, 0.5f);
+                button.GetComponent<Image>().color = usedColor;
             }
             else 
             {

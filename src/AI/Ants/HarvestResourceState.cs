@@ -32,7 +32,7 @@ namespace survivAnt.AI.Ants
       ant.EnableHarvestAttracts();
       ant.HarvestIcon.gameObject.SetActive(true);
       // On resuming, e.g. after the night, an ant still carrying harvest heads to the hill first.
-      CurrentState = ant.HasHarvest() ? HarvestResourceState.HarvestingStates.GoingToHill : HarvestResourceState.HarvestingStates.GoingToResource;
+      CurrentState = ant.HasHarvest() ? HarvestingStates.GoingToHill : HarvestingStates.GoingToResource;
 
       if(CurrentState == HarvestingStates.GoingToResource) {
         GoToResource();
@@ -146,7 +146,7 @@ namespace survivAnt.AI.Ants
       if (other.CompareTag("Enemy"))
       {
         Enemy enemy = other.GetComponent<Enemy>();
-        if(enemy.IsInsideSpawnRadius()) ant.AI.AddState(new FightEnemyState(ant, other.GetComponent<Enemy>()));
+        if(enemy.IsInsideSpawnRadius()) ant.AI.AddState(new FightEnemyState(ant, enemy));
       }
     }
 	}
