@@ -9,8 +9,5 @@ namespace survivAnt
   /// </summary>
   public class DefendPoint : MonoBehaviour
   {
-    public DefendPoint()
-    {
-    }
   }
 }

@@ -6,11 +6,9 @@ namespace survivAnt.Spawning
     /// <summary>
     /// Per-type spawn template. UpgradeManager changes these values so that ants spawned later
     /// inherit the upgrades.
-    /// </summary>
-    [Serializable]
-    /// <summary>
     /// The properties that reach the descendants of the Ant class.
     /// </summary>
+    [Serializable]
     public class AntProperties
     {
         public GameObject Prefab;
