@@ -94,9 +94,10 @@ namespace survivAnt.Managers
             if (time > gasOfHerMajestyTimestamp + GasOfHerMajestyCoolDown) GasOfHerMajestyUsed = false;
             if (time > bloodyHellTimestamp + BloodyHellCoolDown) BloodyHellUsed = false;
 
+            Camera.transform.localPosition -= shakeOffset;
+            shakeOffset = Vector3.zero;
             if (shake > 0)
             {
-                Camera.transform.localPosition -= shakeOffset;
                 shakeOffset = Random.insideUnitSphere * shakeAmount;
                 Camera.transform.localPosition += shakeOffset;
                 // With shake 1 and decreaseFactor 1, shaking lasts about one second.
@@ -105,8 +106,6 @@ namespace survivAnt.Managers
             else
             {
                 shake = 0;
-                Camera.transform.localPosition -= shakeOffset;
-                shakeOffset = Vector3.zero;
             }
         }
 

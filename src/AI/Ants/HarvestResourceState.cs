@@ -59,18 +59,12 @@ namespace survivAnt.AI.Ants
 
       // harvest
       else if(CurrentState == HarvestingStates.GoingToResource) {
-        // A depleted node is destroyed and then reads as null; the next queued node takes its
-        // place and the ant heads there.
+        // A depleted node is destroyed and then reads as null; GoToResource heads for the next
+        // queued node, or pops the state when none is left.
         if(currentResource == null) 
         {
-          if(resources.Count == 0) {
-            ant.AI.RemoveCurrentState();
-            return;
-          } else {
-            currentResource = resources.Dequeue();
-            GoToResource();
-            return;
-          }
+          GoToResource();
+          return;
         }
 
         // Within 2 units of the resource counts as arrived.
