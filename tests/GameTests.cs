@@ -339,7 +339,7 @@ namespace survivAnt.Tests
             Assert.Equal(0.95f, Get<Image>("GreenEnergy").color.g);
             Assert.False(Get<Button>("PowerOfNature1").interactable);
             Key(KeyCode.U);
-            Assert.True(WaitUntil(() => ants.GetAllAnts().Length > live.Length, ants.SpawnInterval + 1));
+            Assert.True(WaitUntil(() => ants.GetAllAnts().Except(live).Any(), ants.SpawnInterval + 1));
             Assert.All(ants.GetAllAnts().Except(live), a => Assert.Equal(2 * (a.Type == AntTypes.Worker ? workerHarvest : fighterHarvest), a.MaxHarvest));
         }
 
